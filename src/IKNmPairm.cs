@@ -9,7 +9,7 @@ namespace KNmPairmBD
     [Guid("5A99129E-8824-4C20-A520-93BF47D2AC93")]
     public interface IKNmPairm
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string direccionBase, string nombreServicio);
         
 
         int ProgramLogin(Object p_data_in, out Object p_data_out, out string p_txtError);

@@ -18,8 +18,8 @@ namespace KNmPairmBD
         private Object g_data_out = null;
         private string g_Txterror = null;
 
-        private string g_valueA = null;
-        private string g_valueB = null;
+        private string g_direccionBase = null;
+        private string g_nombreServicio = null;
 
         private string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
@@ -464,17 +464,17 @@ namespace KNmPairmBD
             }
         }
         #region "Servicio"
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string direccionBase, string nombreServicio)
         {
-            this.g_valueA = valueA;
-            this.g_valueB = valueB;
-            KactusDiscovery.ServiceWrapper<ServiceReference.IKNmPairmWCF> val = new KactusDiscovery.ServiceWrapper<ServiceReference.IKNmPairmWCF>(valueA, valueB);
+            this.g_direccionBase = direccionBase;
+            this.g_nombreServicio = nombreServicio;
+            KactusDiscovery.ServiceWrapper<ServiceReference.IKNmPairmWCF> val = new KactusDiscovery.ServiceWrapper<ServiceReference.IKNmPairmWCF>(direccionBase, nombreServicio);
             com = val.Channel;
         }
 
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_direccionBase, g_nombreServicio);
             int num = this.ProgramLogin(this.g_data_in, out g_data_out, out g_Txterror);
             if (num == 1)
             {

@@ -9,9 +9,9 @@ namespace KactusDiscovery
     {
         public T Channel { get; private set; }
 
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string direccionBase, string nombreServicio)
         {
-            EndpointAddress direccion = new EndpointAddress(new Uri(new Uri(valueA), valueB));
+            EndpointAddress direccion = new EndpointAddress(new Uri(new Uri(direccionBase), nombreServicio));
             Channel = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), direccion).CreateChannel();
         }
     }
