@@ -43,24 +43,22 @@ namespace KNmPairmBD
             catch (CommunicationException)
             {
                 InicializaServer();
-                object result2;
-                result2 = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (result2 == null)
+                result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                if (result == null)
                 {
                     return DBNull.Value;
                 }
-                return result2;
+                return result;
             }
             catch (TimeoutException)
             {
                 InicializaServer();
-                object result3;
-                result3 = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (result3 == null)
+                result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                if (result == null)
                 {
                     return DBNull.Value;
                 }
-                return result3;
+                return result;
             }
             catch (Exception ex2)
             {
@@ -105,18 +103,16 @@ namespace KNmPairmBD
             catch (CommunicationException)
             {
                 InicializaServer();
-                object result2;
-                result2 = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Params2, ref OwnerData);
+                result = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Params2, ref OwnerData);
                 Params = "";
-                return result2;
+                return result;
             }
             catch (TimeoutException)
             {
                 InicializaServer();
-                object result3;
-                result3 = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Params2, ref OwnerData);
+                result = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Params2, ref OwnerData);
                 Params = "";
-                return result3;
+                return result;
             }
             catch (Exception ex2)
             {
@@ -267,9 +263,8 @@ namespace KNmPairmBD
             try
             {
                 g_data_in = p_data_in;
-                object[] pDataIN = (object[])p_data_in;
                 object[] pDataOUT;
-                int resultado = com.ProgramLogin(pDataIN, out pDataOUT, out p_txtError);
+                int resultado = com.ProgramLogin((object[])p_data_in, out pDataOUT, out p_txtError);
                 p_data_out = pDataOUT;
                 return resultado;
             }
@@ -338,8 +333,7 @@ namespace KNmPairmBD
         {
             try
             {
-                DateTime resultado = com.BuscarFechaServidor();
-                return resultado;
+                return com.BuscarFechaServidor();
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -387,9 +381,8 @@ namespace KNmPairmBD
         {
             try
             {
-                object[] pArrPrograma2 = (object[])pArrPrograma;
                 object[] pDataOUT2;
-                com.BuscarPathProgramaArreglo(pArrPrograma2, pStParams, pStTipUsua, pStCodUsua, out pDataOUT2);
+                com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out pDataOUT2);
                 pDataOUT = pDataOUT2;
             }
             catch (System.ServiceModel.FaultException ex)
@@ -415,10 +408,7 @@ namespace KNmPairmBD
         {
             try
             {
-                object[] pData_IN;
-                pData_IN = (object[])pDataIN;
-                int resultado = com.GenerarRMT(pData_IN);
-                return resultado;
+                return com.GenerarRMT((object[])pDataIN);
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -442,9 +432,7 @@ namespace KNmPairmBD
         {
             try
             {
-                object[] pData_IN;
-                pData_IN = (object[])pDataIN;
-                com.AsignaEmpresa(pData_IN);
+                com.AsignaEmpresa((object[])pDataIN);
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -468,15 +456,13 @@ namespace KNmPairmBD
         {
             this.g_direccionBase = direccionBase;
             this.g_nombreServicio = nombreServicio;
-            KactusDiscovery.ServiceWrapper<ServiceReference.IKNmPairmWCF> val = new KactusDiscovery.ServiceWrapper<ServiceReference.IKNmPairmWCF>(direccionBase, nombreServicio);
-            com = val.Channel;
+            com = new KactusDiscovery.ServiceWrapper<ServiceReference.IKNmPairmWCF>(direccionBase, nombreServicio).Channel;
         }
 
         private void InicializaServer()
         {
             Set_Appserver(g_direccionBase, g_nombreServicio);
-            int num = this.ProgramLogin(this.g_data_in, out g_data_out, out g_Txterror);
-            if (num == 1)
+            if (this.ProgramLogin(this.g_data_in, out g_data_out, out g_Txterror) == 1)
             {
                 throw new COMException(this.g_Txterror);
             }
@@ -497,7 +483,7 @@ namespace KNmPairmBD
                 }
                 else
                 {
-                    ((ICommunicationObject)(IClientChannel)this.com).Close();
+                    ((IClientChannel)this.com).Close();
                 }
             }
         }
@@ -507,10 +493,8 @@ namespace KNmPairmBD
         {            
             try
             {
-                object[] pData_IN;
-                pData_IN = (object[])pDataIN;
                 object[] pDataOUT2;
-                int resultado = com.EjecutarSQL(pData_IN, out pDataOUT2, out pStError);
+                int resultado = com.EjecutarSQL((object[])pDataIN, out pDataOUT2, out pStError);
                 pDataOUT = pDataOUT2;
                 return resultado;
             }
@@ -521,20 +505,16 @@ namespace KNmPairmBD
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                object[] pData_IN2;
-                pData_IN2 = (object[])pDataIN;
                 object[] pDataOUT3;
-                int resultado2 = com.EjecutarSQL(pData_IN2, out pDataOUT3, out pStError);
+                int resultado2 = com.EjecutarSQL((object[])pDataIN, out pDataOUT3, out pStError);
                 pDataOUT = pDataOUT3;
                 return resultado2;
             }
             catch (System.TimeoutException)
             {
                 InicializaServer();
-                object[] pData_IN3;
-                pData_IN3 = (object[])pDataIN;
                 object[] pDataOUT4;
-                int resultado3 = com.EjecutarSQL(pData_IN3, out pDataOUT4, out pStError);
+                int resultado3 = com.EjecutarSQL((object[])pDataIN, out pDataOUT4, out pStError);
                 pDataOUT = pDataOUT4;
                 return resultado3;
             }
